@@ -9,7 +9,7 @@ namespace Mivatra.Windows
       {
          // Resources are merged before InitializeComponent so the XAML can resolve resource
          // references during load.
-         Resources.MergedDictionaries.Add( Revit.UI.ResourceHelper.LoadWindowResources() );
+         Resources.MergedDictionaries.Add( Mivatra.Revit.UI.ResourceHelper.LoadWindowResources() );
          InitializeComponent();
          // Added after InitializeComponent so the adapter finds the named elements already
          // created.

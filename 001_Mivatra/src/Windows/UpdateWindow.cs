@@ -11,7 +11,7 @@ namespace Mivatra.Windows
    {
       public UpdateWindow ()
       {
-         Resources.MergedDictionaries.Add( Revit.UI.ResourceHelper.LoadWindowResources() );
+         Resources.MergedDictionaries.Add( Mivatra.Revit.UI.ResourceHelper.LoadWindowResources() );
          InitializeComponent();
          this.AddViewModelAdapter();
          // Hooked up after construction, so the first view model set by the other constructor

@@ -1,4 +1,5 @@
 using Autofac;
+using Autofac.Core.Registration;
 using Mivatra.Composition.Autofac;
 using Mivatra.Configuration;
 using Mivatra.Context;

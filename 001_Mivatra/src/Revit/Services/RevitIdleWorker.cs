@@ -123,7 +123,7 @@ namespace Mivatra.Revit.Services
         {
             using (var info = EnqueueWorkItem(workItem, cancellationToken))
             {
-                var waitResult = WaitHandleExtensions.WaitAny(info.WaitHandle, cancellationToken.WaitHandle);
+                var waitResult = new[] { info.WaitHandle, cancellationToken.WaitHandle }.WaitAny();
 
                 // If cancellation fires first, the item is withdrawn only if it is still queued.
                 // If it has already been dequeued, the caller waits for it to finish, because it
@@ -197,15 +197,4 @@ namespace Mivatra.Revit.Services
         public event EventHandler WorkItemQueued;
     }
 
-    [Serializable]
-    public class RevitIdleWorkItemFailedException : Exception
-    {
-        public RevitIdleWorkItemFailedException() { }
-        public RevitIdleWorkItemFailedException(string message) : base(message) { }
-        public RevitIdleWorkItemFailedException(string message, Exception inner) : base(message, inner) { }
-        protected RevitIdleWorkItemFailedException(
-            SerializationInfo info,
-            StreamingContext context) : base(info, context)
-        { }
-    }
 }

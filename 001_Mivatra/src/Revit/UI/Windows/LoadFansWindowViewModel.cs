@@ -374,8 +374,8 @@ public class LoadFansWindowViewModel : WindowViewModel, ILoadFansWindowViewModel
                 this.errorDialogService
                     .ShowErrorDialog(
                         ownerWindowHandle: this.window.GetHandle(),
-                        caption: "Error loading schedule",
-                        instructionText: "An error occurred while attempting to load the schedule",
+                        summary: "Error loading schedule",
+                        message: "An error occurred while attempting to load the schedule",
                         exception: e);
 
                 this.State = LoadFansWindowState.LoadingFailed;
@@ -456,7 +456,7 @@ public class LoadFansWindowViewModel : WindowViewModel, ILoadFansWindowViewModel
 
         // Auto-loads the file remembered from the previous session only on the first render, while
         // nothing has been loaded yet.
-        if (this.State == LoadFansWindowState.None && !string.IsNullOrWhiteSpace(this.context.FileName))
+        if (this.State == LoadFansWindowState.Default && !string.IsNullOrWhiteSpace(this.context.FileName))
         {
             this.LoadSchedule(this.context.FileName);
         }
@@ -492,8 +492,8 @@ public class LoadFansWindowViewModel : WindowViewModel, ILoadFansWindowViewModel
     {
         this.errorDialogService.ShowErrorDialog(
             ownerWindowHandle: this.window.GetHandle(),
-            caption: "Error loading Type",
-            instructionText: $"An error occurred while attempting to load fan Type \"{typeName}\""
+            summary: "Error loading Type",
+            message: $"An error occurred while attempting to load fan Type \"{typeName}\""
                 .AppendIf(!string.IsNullOrWhiteSpace(designation), $" (\"{designation}\")"),
             exception: ex);
     }
@@ -573,8 +573,8 @@ public class LoadFansWindowViewModel : WindowViewModel, ILoadFansWindowViewModel
                 this.errorDialogService
                     .ShowErrorDialog(
                         ownerWindowHandle: this.window.GetHandle(),
-                        caption: "Error refreshing Type statuses and counts",
-                        instructionText: "An error occurred while attempting to refresh Type statuses and counts",
+                        summary: "Error refreshing Type statuses and counts",
+                        message: "An error occurred while attempting to refresh Type statuses and counts",
                         exception: e);
             }
         }

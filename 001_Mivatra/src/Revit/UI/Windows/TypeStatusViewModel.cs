@@ -10,7 +10,7 @@ namespace Mivatra.Revit.UI.Windows
     /// null value shows as empty.
     /// </summary>
     [DebuggerDisplay("{" + nameof(TypeName) + "}: {" + nameof(IsLoaded) + "} | {" + nameof(PlacedInstanceCount) + "}")]
-    public class TypeStatusViewModel : ViewModel, ITypeStatusViewModel
+    public class TypeStatusViewModel : ViewModel, ITypeStatusViewModel, Services.ITypeStatusUpdater
     {
         /// <summary>
         /// Change notifications are always raised on this dispatcher's thread, so bindings update

@@ -1,0 +1,6 @@
+namespace Mivatra.Revit.Services
+{
+    public interface IUpdateTypeStatusesIdleWorkItem : IRevitIdleWorkItem
+    {
+    }
+}

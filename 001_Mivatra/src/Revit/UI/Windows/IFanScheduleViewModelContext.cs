@@ -1,0 +1,6 @@
+namespace Mivatra.Revit.UI.Windows
+{
+    public interface IFanScheduleViewModelContext : IFanViewModelContext
+    {
+    }
+}

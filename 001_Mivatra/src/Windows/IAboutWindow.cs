@@ -1,0 +1,6 @@
+namespace Mivatra.Windows
+{
+    public interface IAboutWindow : IWindow
+    {
+    }
+}
