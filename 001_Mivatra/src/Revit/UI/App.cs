@@ -26,7 +26,7 @@ namespace Mivatra.Revit.UI
     /// between their steps.
     /// </summary>
     [Regeneration(RegenerationOption.Manual)]
-    class App : IExternalApplication
+    public class App : IExternalApplication
     {
         /// <summary>
         /// Each open idle worker scope holds one token here; the Idling handler stays attached

@@ -3,7 +3,7 @@ using Autodesk.Revit.UI;
 
 namespace Mivatra.Revit.UI.Commands
 {
-    internal interface IExternalCommandImpl
+    public interface IExternalCommandImpl
     {
         /// <summary>
         /// Same signature as Revit's IExternalCommand.Execute, so a command can forward to it.

@@ -8,7 +8,7 @@ namespace Mivatra.Revit.UI.Commands
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
-    internal class LoadFansCommand : Autodesk.Revit.UI.IExternalCommand
+    public class LoadFansCommand : Autodesk.Revit.UI.IExternalCommand
     {
         public Autodesk.Revit.UI.Result Execute(Autodesk.Revit.UI.ExternalCommandData commandData, ref string message, Autodesk.Revit.DB.ElementSet elements)
         {
