@@ -17,8 +17,8 @@ namespace Tests
 
                 Assert.Equal("Harbour Tower", schedule.ProjectName);
                 Assert.Equal("Q-1001", schedule.QuoteNumber);
-                Assert.Equal(new[] { "F-1", "F-2" }, schedule.Fans.Select(x => x.Designation));
-                Assert.Equal("AX500-2", schedule.Fans[0].CatalogueNo);
+                Assert.Equal(new[] { "AX500-2", "CX300", "AX500-3", null }, schedule.Fans.Select(x => x.CatalogueNo));
+                Assert.Equal(("F-1", "Car park"), (schedule.Fans[0].Designation, schedule.Fans[0].Location));
             }
         }
 
