@@ -31,7 +31,7 @@ namespace Tests
 
         /// <summary>
         /// A new folder with Schedule.fanx, and the selection program with its drawings folder that
-        /// holds Axial\AX500.rfa. The drawing paths take this system's directory separator, as the
+        /// holds Axial\AX500.rfa and AX500.rfa. The drawing paths take this system's directory separator, as the
         /// schedules written on it would.
         /// </summary>
         public static string NewFolder()
@@ -39,6 +39,7 @@ namespace Tests
             var folder = Path.Combine(Path.GetTempPath(), "addin-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "Resources", "Drawings", "Axial"));
             File.WriteAllText(Path.Combine(folder, "Resources", "Drawings", "Axial", "AX500.rfa"), "");
+            File.WriteAllText(Path.Combine(folder, "Resources", "Drawings", "AX500.rfa"), "");
             File.WriteAllText(Path.Combine(folder, "SelectionProgram.exe"), "");
             File.WriteAllText(Path.Combine(folder, "Schedule.fanx"), ScheduleXml.Replace('\\', Path.DirectorySeparatorChar));
             return folder;

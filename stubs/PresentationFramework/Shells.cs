@@ -14,6 +14,15 @@ namespace System.Windows
         public void Close() => throw new NotSupportedException();
         public void Show() => throw new NotSupportedException();
         public bool? ShowDialog() => throw new NotSupportedException();
+        protected virtual void OnClosing(ComponentModel.CancelEventArgs e) => throw new NotSupportedException();
+    }
+}
+
+namespace System.Windows.Markup
+{
+    public interface IStyleConnector
+    {
+        void Connect(int connectionId, object target);
     }
 }
 
@@ -29,4 +38,5 @@ namespace System.Windows.Controls
     public class TextBlock : FrameworkElement { }
     public class ProgressBar : Control { }
     public class DataGrid : Control { }
+    public class ContextMenu : Control { }
 }

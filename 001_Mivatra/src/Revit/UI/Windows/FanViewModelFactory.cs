@@ -43,7 +43,7 @@ namespace Mivatra.Revit.UI.Windows {
             return new FanViewModel(fan, context, drawing, status, loudnessParser, selectionProgramContext, worker, loadTypeIdleWorkItemFactory, logger);
         }
 
-        private bool TryCreateDrawingViewModel(IFanInfo fan, out DrawingViewModel? viewModel) {
+        internal static bool TryCreateDrawingViewModel(IFanInfo fan, out DrawingViewModel? viewModel) {
             // Example: "Fans\Axial\AX500:Type A" gives directory "Fans\Axial", family "AX500",
             // type "Type A".
             if (!fan.Drawing.IsNullOrWhiteSpace() && TryParseDrawing(fan.Drawing, out string familyPath, out string typeName)) {
