@@ -9,7 +9,6 @@ namespace Autodesk.Revit.ApplicationServices
     public class ControlledApplication
     {
         public string RecordingJournalFilename { get; set; } = "journal.0001.txt";
-        public string VersionNumber { get; set; } = "2022";
     }
 
     public class Application

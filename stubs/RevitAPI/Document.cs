@@ -27,7 +27,6 @@ namespace Autodesk.Revit.DB
 
         public Application Application { get; }
         public BindingMap ParameterBindings { get; }
-        public string Title { get; set; } = "Project1";
         internal IEnumerable<Element> Elements => elements.Values.ToList();
 
         internal Category GetCategory(BuiltInCategory builtInCategory)

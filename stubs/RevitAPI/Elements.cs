@@ -57,9 +57,8 @@ namespace Autodesk.Revit.DB
         public IEnumerator GetEnumerator() => categories.GetEnumerator();
     }
 
-    public class ElementSet : IEnumerable
+    public class ElementSet
     {
-        public IEnumerator GetEnumerator() => Enumerable.Empty<Element>().GetEnumerator();
     }
 
     public class Element : IDisposable

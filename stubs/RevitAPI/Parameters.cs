@@ -98,7 +98,6 @@ namespace Autodesk.Revit.DB
     {
         readonly List<Parameter> parameters;
         internal ParameterSet(IEnumerable<Parameter> parameters) => this.parameters = parameters.ToList();
-        public int Size => parameters.Count;
         public IEnumerator GetEnumerator() => parameters.GetEnumerator();
     }
 
@@ -152,12 +151,11 @@ namespace Autodesk.Revit.DB
         public void Dispose() { }
     }
 
-    public class DefinitionGroups : IEnumerable
+    public class DefinitionGroups
     {
         readonly List<DefinitionGroup> groups;
         internal DefinitionGroups(IEnumerable<DefinitionGroup> groups) => this.groups = groups.ToList();
         public DefinitionGroup this[string name] => groups.FirstOrDefault(x => x.Name == name);
-        public IEnumerator GetEnumerator() => groups.GetEnumerator();
     }
 
     public class DefinitionGroup : IDisposable
@@ -173,11 +171,10 @@ namespace Autodesk.Revit.DB
         public void Dispose() { }
     }
 
-    public class Definitions : IEnumerable
+    public class Definitions
     {
         readonly List<Definition> definitions;
         internal Definitions(IEnumerable<Definition> definitions) => this.definitions = definitions.ToList();
         public Definition this[string name] => definitions.FirstOrDefault(x => x.Name == name);
-        public IEnumerator GetEnumerator() => definitions.GetEnumerator();
     }
 }

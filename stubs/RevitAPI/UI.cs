@@ -202,8 +202,6 @@ namespace Autodesk.Revit.UI
 
         public static ExternalEvent Create(IExternalEventHandler handler) => new ExternalEvent(handler ?? throw new ArgumentNullException(nameof(handler)));
 
-        public bool IsPending { get { lock (raised) return raised.Contains(this); } }
-
         public ExternalEventRequest Raise()
         {
             lock (raised)
