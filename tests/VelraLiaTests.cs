@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using VelraLia;
@@ -37,6 +39,17 @@ namespace Tests
                 ExternalEvent.ExecutePending(application);
                 Thread.Sleep(5);
             }
+        }
+
+        [Fact]
+        public void StartAddsTheButtonThatOpensFanItems()
+        {
+            var controlledApplication = new UIControlledApplication(new ControlledApplication(), IntPtr.Zero);
+
+            Assert.Equal(Result.Succeeded, new RevitExternalApplication().OnStartup(controlledApplication));
+
+            var button = controlledApplication.GetRibbonPanels().Single().GetItems().OfType<PushButton>().Single();
+            Assert.Equal(("Fan Items", typeof(FanItemsCommand).FullName, typeof(FanItemsCommand).Assembly.Location), (button.ItemText, button.ClassName, button.AssemblyName));
         }
 
         [Fact]
