@@ -38,6 +38,8 @@ namespace Tests
             Assert.Equal(("Mivatra", "Axial fan"), (Text(BuiltInParameter.ALL_MODEL_MANUFACTURER), Text(BuiltInParameter.ALL_MODEL_DESCRIPTION)));
             Assert.Equal("Car park", Shared(ParameterIds.Location).AsString());
             Assert.Equal(1.0, Shared(ParameterIds.HubDiameter).AsDouble(), 6);
+            Assert.Equal(500 / 304.8, Shared(ParameterIds.NominalDiameter).AsDouble(), 6);
+            Assert.Equal(1500 / 28.316847, Shared(ParameterIds.AirFlowDesign).AsDouble(), 6);
             Assert.Equal(2, Shared(ParameterIds.FanQuantity).AsInteger());
             Assert.True(((TypeBinding)Document.ParameterBindings[Shared(ParameterIds.Location).Definition]).Categories.Contains(type.Category));
 

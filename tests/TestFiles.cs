@@ -19,7 +19,7 @@ namespace Tests
   <QuoteNumber>Q-1001</QuoteNumber><QuoteDate>2026-11-02</QuoteDate><Revision>B</Revision>
   <Fans>
     <Item1><Designation>F-1</Designation><Location>Car park</Location><Code>AX500-2</Code><Manufacturer>Mivatra</Manufacturer>
-      <Description>Axial fan</Description><RequiredVolume>1500</RequiredVolume><HubDiameter>304.8</HubDiameter><Quantity>2</Quantity>
+      <Description>Axial fan</Description><RequiredVolume>1500</RequiredVolume><NominalDiameter>500</NominalDiameter><HubDiameter>304.8</HubDiameter><Quantity>2</Quantity>
       <Drawing>Axial\AX500:Type A</Drawing></Item1>
     <Item2><Designation>F-2</Designation><Location>Roof</Location><Code>CX300</Code><Drawing>Centrifugal\CX300:Type B</Drawing></Item2>
     <Item3><Code>AX500-3</Code><Drawing>AX500:Type C</Drawing></Item3>

@@ -138,7 +138,7 @@ namespace Mivatra.Windows
                stopwatch.Stop();
             }
 
-            logger.Information( "Check for updates completed", stopwatch.Elapsed );
+            logger.Information( "Check for updates completed, Duration: {CheckDuration}", stopwatch.Elapsed );
 
             // Keeps the busy view up for at least one second so a quick check doesn't just flash.
             // Example: a 300 ms check waits another 700 ms.

@@ -206,9 +206,9 @@ namespace Mivatra.Revit.Services
 
         private double? ParseLitresPerSecond(string text)
         {
-            // Litres per second to cubic feet per second. For example, 1000 × 1000 / 28.316847
-            // gives about 35314.67.
-            return double.TryParse(text, out var parsedValue) ? parsedValue * 1000 / 28.316847 : (double?)null;
+            // Litres per second to cubic feet per second. For example, 1000 / 28.316847
+            // gives about 35.31467.
+            return double.TryParse(text, out var parsedValue) ? parsedValue / 28.316847 : (double?)null;
         }
 
         private ILoudness ParseLoudness(string text)
@@ -281,7 +281,7 @@ namespace Mivatra.Revit.Services
                 // parser.
                 updater.Set(ParameterIds.ElectricMotorPoles, Fan.MotorSpeed, x => ParseMotorPoles(x));
                 updater.Set(ParameterIds.ImpellerPitch, Fan.PitchAngle, x => ParseAngle(x));
-                updater.Set(ParameterIds.NominalDiameter, Fan.NominalDiameter);
+                updater.Set(ParameterIds.NominalDiameter, Fan.NominalDiameter, x => ParseLength(x));
                 updater.Set(ParameterIds.HubDiameter, Fan.HubDiameter, x => ParseLength(x));
                 updater.Set(ParameterIds.FanTotalEfficiency, Fan.TotalEfficiency, x => ParsePercentage(x));
                 updater.Set(ParameterIds.FanAbsorbedPower, Fan.ImpellerAbsPower, x => ParseElectricalPower(x));

@@ -124,14 +124,13 @@ public class LoadFansWindowViewModel : WindowViewModel, ILoadFansWindowViewModel
 
     private void Cancel()
     {
-        // The first press cancels the window-level load or refresh; once that is already
-        // requested, a further press cancels the fan that is currently loading its type.
-        if (this.cancellationTokenSource?.IsCancellationRequested != true)
+        // During a load or refresh, Cancel stops the window-level work; otherwise it cancels the
+        // fan that is currently loading its type.
+        if (this.State.In(LoadFansWindowState.Loading, LoadFansWindowState.Refreshing))
         {
             this.logger.Information("Cancelling");
 
-            // Not null here: the branch is only reached when the source exists and has not been
-            // canceled, or when it is null, and CanExecuteCancelCommand only enables Cancel after
+            // Not null here: a load or refresh sets its state only after
             // InitCancellationTokenSource has run.
             this.cancellationTokenSource!.Cancel();
 
@@ -548,7 +547,7 @@ public class LoadFansWindowViewModel : WindowViewModel, ILoadFansWindowViewModel
                 stopwatch.Stop();
             }
 
-            this.logger.Information("Type Statuses and Counts refreshed", stopwatch.Elapsed);
+            this.logger.Information("Type Statuses and Counts refreshed, Duration: {RefreshDuration}", stopwatch.Elapsed);
 
             var minimumWorkingTime = TimeSpan.FromMilliseconds(1000);
             var elapsed = stopwatch.Elapsed;
