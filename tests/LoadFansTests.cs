@@ -103,6 +103,36 @@ namespace Tests
             Assert.Equal((null, null), (fans[3].Drawing, fans[3].Status));
         }
 
+        [Fact]
+        public void CancelDuringTheScheduleLoadKeepsTheWindowOpenForOpenAndReload()
+        {
+            var window = new RecordingWindow();
+            scope.Resolve<IMivatraScheduleWindowContext>().FileName = Path.Combine(folder, "Schedule.fanx");
+            var viewModel = scope.Resolve<ILoadFansWindowViewModelFactory>().CreateViewModel(window);
+
+            viewModel.OnContentRendered();
+            Assert.True(SpinWait.SpinUntil(() => Worker.IsWorkItemPending, 5000));
+            viewModel.CancelCommand.Execute(null);
+
+            Assert.True(SpinWait.SpinUntil(() => viewModel.State != LoadFansWindowState.Loading, 5000));
+            Assert.Equal((LoadFansWindowState.LoadingCanceled, 0, true, true), (viewModel.State, window.Closes, viewModel.OpenFileCommand.CanExecute(null), viewModel.ReloadCommand.CanExecute(null)));
+        }
+
+        /// <summary>The window as its view model sees it; it counts the view model's calls to close it.</summary>
+        class RecordingWindow : ILoadFansWindow
+        {
+            public int Closes { get; private set; }
+            public void Close() => Closes++;
+            public void Close(bool? dialogResult) => Closes++;
+            public nint GetHandle() => 0;
+            public void Show() { }
+            public bool? ShowDialog() => null;
+            public bool? ShowDialog(nint ownerWindowHandle) => null;
+            public bool ShowInTaskbar { get; set; }
+            public System.Windows.WindowStartupLocation WindowStartupLocation { get; set; }
+            public void Dispose() { }
+        }
+
         class Status : ITypeStatusUpdater
         {
             public Status(string typeName, string familyName) => (TypeName, FamilyName) = (typeName, familyName);

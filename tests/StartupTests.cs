@@ -53,6 +53,28 @@ namespace Tests
         }
 
         [Fact]
+        public void CancellingOneOfTwoQueuedCallsOfTheSameWorkItemWithdrawsOnlyThatCall()
+        {
+            var worker = TestFiles.NewApp().BeginLifetimeScope().Resolve<IRevitIdleWorker>();
+            var runs = 0;
+            var workItem = new WorkItem(x => runs++);
+            using (var queued = new CountdownEvent(2))
+            using (var cancellation = new CancellationTokenSource())
+            {
+                worker.WorkItemQueued += (s, e) => queued.Signal();
+                var first = worker.ProcessWorkItemAsync(workItem, CancellationToken.None);
+                var second = worker.ProcessWorkItemAsync(workItem, cancellation.Token);
+                queued.Wait();
+
+                cancellation.Cancel();
+                Assert.ThrowsAny<OperationCanceledException>(() => second.GetAwaiter().GetResult());
+
+                worker.Idle(TestRevit.NewUIApplication(), first);
+                Assert.Equal(1, runs);
+            }
+        }
+
+        [Fact]
         public void AssemblyResolverAnswersOnlyForTheAddInsDependencies()
         {
             var resolver = TestFiles.NewApp().BeginLifetimeScope().Resolve<IAssemblyResolver>();

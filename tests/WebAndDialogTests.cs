@@ -80,12 +80,13 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void ErrorDialogShowsTheFailureWithItsDetails()
+        /// <summary>
+        /// Runs show while a timer waits for its dialog, reads the dialog's texts and default
+        /// button, then presses the button of that text, or closes the dialog when it is null.
+        /// </summary>
+        static (string[] Shown, string Default) Answer(string button, Action show)
         {
-            Exception failure;
-            try { throw new InvalidOperationException("Schedule is locked"); } catch (Exception e) { failure = e; }
-            string[] shown = null;
+            (string[], string) seen = default;
             var timer = new Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
@@ -93,17 +94,42 @@ namespace Tests
                 if (dialog == null) return;
                 timer.Stop();
                 var controls = dialog.Controls.Cast<Forms.Control>().SelectMany(Descendants).ToList();
-                shown = controls.Select(x => x.Text).Prepend(dialog.Text).ToArray();
-                controls.OfType<Forms.Button>().Single(x => x.Text == "Close").PerformClick();
+                seen = (controls.Select(x => x.Text).Prepend(dialog.Text).ToArray(), (dialog.AcceptButton as Forms.Button)?.Text);
+                if (button == null) dialog.Close();
+                else controls.OfType<Forms.Button>().Single(x => x.Text == button).PerformClick();
             };
             timer.Start();
+            show();
+            return seen;
+        }
 
-            TestFiles.NewApp().BeginLifetimeScope().Resolve<IErrorDialogService>().ShowErrorDialog("Error loading schedule", "The schedule could not be read", failure);
+        [Fact]
+        public void ErrorDialogShowsTheFailureWithItsDetails()
+        {
+            Exception failure;
+            try { throw new InvalidOperationException("Schedule is locked"); } catch (Exception e) { failure = e; }
+
+            var shown = Answer("Close", () => TestFiles.NewApp().BeginLifetimeScope().Resolve<IErrorDialogService>().ShowErrorDialog("Error loading schedule", "The schedule could not be read", failure)).Shown;
 
             Assert.Equal("Mivatra", shown[0]);
             Assert.Contains("Error loading schedule", shown);
             Assert.Contains("The schedule could not be read", shown);
             Assert.Contains(shown, x => x.StartsWith("InvalidOperationException: Schedule is locked") && x.Contains(nameof(ErrorDialogShowsTheFailureWithItsDetails)));
+        }
+
+        [Fact]
+        public void YesNoDialogReportsThePressedButtonAndACloseAsNo()
+        {
+            var dialogs = TestFiles.NewApp().BeginLifetimeScope().Resolve<ITaskDialogService>();
+            TaskDialogResult result = null;
+            void Ask() => result = dialogs.Show(new TaskDialogOptions(new[] { TaskDialogCommonButton.Yes, TaskDialogCommonButton.No }) { MainInstruction = "Replace the type?", DefaultButton = TaskDialogCommonButton.No });
+
+            Assert.Equal("No", Answer("Yes", Ask).Default);
+            Assert.Equal(TaskDialogCommonButton.Yes, result.Button);
+            Answer("No", Ask);
+            Assert.Equal(TaskDialogCommonButton.No, result.Button);
+            Answer(null, Ask);
+            Assert.Equal(TaskDialogCommonButton.No, result.Button);
         }
 
         static System.Collections.Generic.IEnumerable<Forms.Control> Descendants(Forms.Control control) =>

@@ -14,9 +14,9 @@ namespace Mivatra
       /// of fieldCount and the number of defined components in the current Version object.</returns>
       public static string ToStringMinimal ( this Version version, int minFieldCount = 2 )
       {
-         if( minFieldCount >= 4 || version.Revision != 0 )
+         if( minFieldCount >= 4 || version.Revision > 0 )
             return version.ToString( 4 );
-         else if( minFieldCount >= 3 || version.Build != 0 )
+         else if( minFieldCount >= 3 || version.Build > 0 )
             return version.ToString( 3 );
          else if( minFieldCount >= 2 || version.Minor != 0 )
             return version.ToString( 2 );

@@ -10,3 +10,11 @@ namespace System.Windows
 {
     public class UIElement : Media.Visual { }
 }
+
+namespace System.Windows.Input
+{
+    public static class CommandManager
+    {
+        public static void InvalidateRequerySuggested() => throw new NotSupportedException();
+    }
+}

@@ -1,7 +1,8 @@
 // Replacement for the task-dialog wrapper library that the add-in's TaskDialogService calls,
 // written from its callers: a modal WinForms dialog with title, icon, main instruction, content,
-// expandable details, custom and common buttons and a default button. Show returns the custom
-// button's id or the common button's flag value, as the callers expect.
+// expandable details, custom and common buttons and a default button. As the Windows task dialog
+// does, a common button is named by its native id (IDOK 1, IDCANCEL 2, IDRETRY 4, IDYES 6, IDNO 7,
+// IDCLOSE 8) both in DefaultButton and in what Show returns; a custom button by its own id.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -40,7 +41,13 @@ namespace WindowsTaskDialog
         public int DefaultButton { get; set; }
         public bool AllowDialogCancellation { get; set; }
 
-        /// <summary>Shows the dialog modally and returns the pressed button's id or flag value.</summary>
+        static readonly (TaskDialogCommonButtons Button, int Id)[] CommonButtonIds =
+        {
+            (TaskDialogCommonButtons.OK, 1), (TaskDialogCommonButtons.Yes, 6), (TaskDialogCommonButtons.No, 7),
+            (TaskDialogCommonButtons.Retry, 4), (TaskDialogCommonButtons.Cancel, 2), (TaskDialogCommonButtons.Close, 8),
+        };
+
+        /// <summary>Shows the dialog modally and returns the pressed button's id.</summary>
         public int Show(IntPtr owner)
         {
             int? result = null;
@@ -61,8 +68,7 @@ namespace WindowsTaskDialog
                 }
                 var buttonRow = new FlowLayoutPanel { FlowDirection = UseCommandLinks ? FlowDirection.TopDown : FlowDirection.LeftToRight, AutoSize = true };
                 var choices = (Buttons ?? new TaskDialogButton[0]).Select(x => (x.Id, x.Text))
-                    .Concat(new[] { TaskDialogCommonButtons.OK, TaskDialogCommonButtons.Yes, TaskDialogCommonButtons.No, TaskDialogCommonButtons.Retry, TaskDialogCommonButtons.Cancel, TaskDialogCommonButtons.Close }
-                        .Where(x => CommonButtons.HasFlag(x)).Select(x => ((int)x, x.ToString())));
+                    .Concat(CommonButtonIds.Where(x => CommonButtons.HasFlag(x.Button)).Select(x => (x.Id, x.Button.ToString())));
                 foreach (var (id, text) in choices)
                 {
                     var button = new Button { Text = text, AutoSize = true };
@@ -76,7 +82,7 @@ namespace WindowsTaskDialog
                 form.KeyDown += (s, e) => { if (e.KeyCode == Keys.Escape && AllowDialogCancellation) form.Close(); };
                 form.FormClosing += (s, e) =>
                 {
-                    if (result == null && AllowDialogCancellation) result = (int)TaskDialogCommonButtons.Cancel;
+                    if (result == null && AllowDialogCancellation) result = 2; // IDCANCEL
                     e.Cancel = result == null;
                 };
                 if (owner == IntPtr.Zero) form.ShowDialog();

@@ -84,7 +84,7 @@ namespace Mivatra.Data
 
 			// Any direct child whose name starts with "Item" (e.g. Item1, Item2) is one fan, taken
 			// in document order. Other children are ignored.
-			IEnumerable<XElement> items = fansElement.XPathSelectElements("*[starts-with(name(), 'Item')]");
+			IEnumerable<XElement> items = fansElement?.XPathSelectElements("*[starts-with(name(), 'Item')]") ?? Enumerable.Empty<XElement>();
 
 			foreach (var item in items)
 			{

@@ -189,7 +189,9 @@ namespace Mivatra.Logging.Serilog
             var stringBuilder = new StringBuilder();
             while (stringBuilder.Length < length)
             {
-                var index = Random.Next(CorrelationIdChars.Length);
+                int index;
+                // Random is not thread-safe, so calls from several threads take turns.
+                lock (Random) index = Random.Next(CorrelationIdChars.Length);
                 var ch = CorrelationIdChars[index];
                 stringBuilder.Append(ch);
             }

@@ -151,7 +151,7 @@ namespace Mivatra.Revit.Services
                     {
                         logger.Debug("Assembly PublicKeyToken does not match requested PublicKeyToken - File: {AssemblyFileName}, PublicKeyToken: {PublicKeyToken}, Requested PublicKeyToken: {RequestedPublicKeyToken}",
                             fileName,
-                            BitConverter.ToString(resolvedAssemblyPublicKeyToken).Replace("-", "").ToLower(),
+                            BitConverter.ToString(resolvedAssemblyPublicKeyToken ?? new byte[0]).Replace("-", "").ToLower(),
                             BitConverter.ToString(publicKeyToken).Replace("-", "").ToLower());
 
                         return false;

@@ -31,20 +31,20 @@ namespace Mivatra.Revit.Services
         {
             AssemblyName[] referencedAssemblies = assembly.GetReferencedAssemblies();
             AssemblyName assemblyName = assembly.GetName();
-            GetDependenciesFor(assemblyName).AddRange(referencedAssemblies);
+            lock (assemblyDependencies) GetDependenciesFor(assemblyName).AddRange(referencedAssemblies);
         }
 
         public void AddDependency(Assembly assembly, AssemblyName dependency)
         {
             AssemblyName assemblyName = assembly.GetName();
-            GetDependenciesFor(assemblyName).Add(dependency);
+            lock (assemblyDependencies) GetDependenciesFor(assemblyName).Add(dependency);
         }
 
         public bool CanResolve(AssemblyName assemblyName)
         {
             // Compares simple names only and ignores version, culture and token. Each call scans
-            // every registered set.
-            return assemblyDependencies.Values.SelectMany(x => x).Any(x => string.Equals(x.Name, assemblyName.Name, StringComparison.InvariantCultureIgnoreCase));
+            // every registered set, under the lock that assembly loads on other threads take too.
+            lock (assemblyDependencies) return assemblyDependencies.Values.SelectMany(x => x).Any(x => string.Equals(x.Name, assemblyName.Name, StringComparison.InvariantCultureIgnoreCase));
         }
 
         private HashSet<AssemblyName> GetDependenciesFor(AssemblyName assemblyName)

@@ -143,7 +143,9 @@ namespace Mivatra.Revit.Services
                 // that name that existed beforehand, ignoring case.
                 var existingActualType = types?.FirstOrDefault(x => x.Name.Equals(actualTypeName, StringComparison.InvariantCultureIgnoreCase));
 
-                if (existingActualType != null)
+                // The loaded symbol itself may be that type when the names differ only in case;
+                // it is then renamed, not deleted.
+                if (existingActualType != null && existingActualType.Id != symbol.Id)
                 {
                     // Instances must be moved to the new symbol before the old type is deleted.
                     // Otherwise deleting the type would take its placed instances with it.
@@ -289,9 +291,9 @@ namespace Mivatra.Revit.Services
                 updater.Set(ParameterIds.FanStaticEfficiency, Fan.ImpellerStaticEfficiency, x => ParsePercentage(x));
                 updater.Set(ParameterIds.ImpellerBladeMaterial, Fan.BladeMaterial);
                 updater.Set(ParameterIds.OutletVelocity, Fan.OutletVelocity);
-                // Unlike the other conversions, int.Parse throws on text that is not a whole
-                // number, if the updater calls it.
-                updater.Set(ParameterIds.FanQuantity, Fan.Quantity, x => (int?)int.Parse(x));
+                // Text that is not a whole number leaves the quantity empty, as the other
+                // conversions do.
+                updater.Set(ParameterIds.FanQuantity, Fan.Quantity, x => int.TryParse(x, out var quantity) ? quantity : (int?)null);
                 updater.Set(ParameterIds.ShippingMass, Fan.Weight);
                 updater.Set(ParameterIds.SoundPower63HzInlet, Fan.SoundPowerInlet63Hz);
                 updater.Set(ParameterIds.SoundPower125HzInlet, Fan.SoundPowerInlet125Hz);

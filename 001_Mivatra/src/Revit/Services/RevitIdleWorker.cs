@@ -130,7 +130,7 @@ namespace Mivatra.Revit.Services
                 // may be changing the document right now.
                 if (waitResult == cancellationToken.WaitHandle)
                 {
-                    if (TryRemoveWorkItem(workItem))
+                    if (TryRemoveWorkItem(info))
                     {
                         cancellationToken.ThrowIfCancellationRequested();
                     }
@@ -139,10 +139,11 @@ namespace Mivatra.Revit.Services
                 }
 
                 // An item that finishes after cancellation is still reported by its own result.
-                // Completed returns normally, even though the token was cancelled.
+                // Completed returns normally, even though the token was cancelled; Canceled always
+                // throws, even when the item stopped for a reason other than this token.
                 if (info.Result == RevitIdleWorkItemResult.Canceled)
                 {
-                    cancellationToken.ThrowIfCancellationRequested();
+                    throw new OperationCanceledException(cancellationToken);
                 }
                 else if (info.Result == RevitIdleWorkItemResult.Failed)
                 {
@@ -177,13 +178,13 @@ namespace Mivatra.Revit.Services
             }
         }
 
-        private bool TryRemoveWorkItem(IRevitIdleWorkItem item)
+        private bool TryRemoveWorkItem(IRevitIdleWorkItemInfo entry)
         {
             lock (workItemsSyncObj)
             {
-                // Matches by reference, so only this exact instance is withdrawn, not an equal
-                // item that another caller queued.
-                var info = workItems.FirstOrDefault(x => ReferenceEquals(x.WorkItem, item));
+                // Matches the caller's own entry by reference, so only it is withdrawn, not an
+                // entry that another caller queued, even for the same work item.
+                var info = workItems.FirstOrDefault(x => ReferenceEquals(x, entry));
                 if (info != null)
                 {
                     _ = workItems.Remove(info);

@@ -41,10 +41,11 @@ namespace Mivatra.Revit.UI.Commands
         public Autodesk.Revit.UI.Result Execute(Autodesk.Revit.UI.ExternalCommandData commandData, ref string message, Autodesk.Revit.DB.ElementSet elements)
         {
             // A second run only brings the open window forward. Invoke is needed because the
-            // window belongs to another thread.
-            if (window != null)
+            // window belongs to another thread, which may clear the field meanwhile.
+            Window openWindow = window;
+            if (openWindow != null)
             {
-                _ = window.Dispatcher.Invoke(() => window.Activate());
+                _ = openWindow.Dispatcher.Invoke(() => openWindow.Activate());
 
                 return Autodesk.Revit.UI.Result.Succeeded;
             }
@@ -118,11 +119,11 @@ namespace Mivatra.Revit.UI.Commands
 
         private void ShowLoadFansDialog(IComponentContext context, ManualResetEventSlim windowShownEvent, IDisposable idleWorkerScope)
         {
-            // Assigned before showing so that IsWindowOpen and a second Execute see the open
-            // window.
-            window = context.Resolve<LoadFansWindow>();
             try
             {
+                // Assigned before showing so that IsWindowOpen and a second Execute see the open
+                // window.
+                window = context.Resolve<LoadFansWindow>();
                 window.ContentRendered += (s, e) => windowShownEvent.Set();
                 window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
@@ -134,20 +135,23 @@ namespace Mivatra.Revit.UI.Commands
             }
             finally
             {
-                // These always run, even on error, so a later run can open a new window.
+                // These always run, even on error, so a later run can open a new window, and
+                // Revit's thread is released when the window failed before rendering.
                 idleWorkerScope.Dispose();
                 window = null;
+                if (!windowShownEvent.IsSet) windowShownEvent.Set();
             }
         }
 
         public static void Shutdown()
         {
-            if (window != null)
+            // The window is captured first because the window thread clears the field once it
+            // closes. Join waits for that thread to end, so this must not be called from it.
+            Window openWindow = window;
+            if (openWindow != null)
             {
-                // Captured first because the window thread clears the field once it closes. Join
-                // waits for that thread to end, so this must not be called from it.
-                Thread thread = window.Dispatcher.Thread;
-                window.Dispatcher.Invoke(new Action(() => window.Close()));
+                Thread thread = openWindow.Dispatcher.Thread;
+                openWindow.Dispatcher.Invoke(new Action(() => openWindow.Close()));
                 thread.Join();
             }
         }

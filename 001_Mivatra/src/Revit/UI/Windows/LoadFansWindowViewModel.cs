@@ -111,11 +111,12 @@ public class LoadFansWindowViewModel : WindowViewModel, ILoadFansWindowViewModel
     /// <inheritdoc />
     public ICommand LoadAllCommand { get; }
     /// <summary>
-    /// Loads every fan whose family file exists; fans without one are skipped silently.
+    /// Loads every fan whose family file exists; fans without one, and fans still loading their
+    /// type, are skipped silently.
     /// </summary>
     private async void LoadAll()
     {
-        this.Schedule?.Fans.Where(e => e.FamilyFileExists).ForEach(x => x.LoadType());
+        this.Schedule?.Fans.Where(e => e.FamilyFileExists && !e.IsLoadingType).ForEach(x => x.LoadType());
     }
     private bool CanExecuteLoadAllCommand()
     {
@@ -361,10 +362,14 @@ public class LoadFansWindowViewModel : WindowViewModel, ILoadFansWindowViewModel
             {
                 this.logger.Information("File Loading was canceled - File Name: {FileName}", fileName);
 
-                // A canceled load always closes the window, because closing is the only
-                // cancellation path that leaves the window without any data to show.
+                // The window stays open in LoadingCanceled, where Open and Reload are enabled;
+                // it closes only when the cancel came from closing it.
                 this.State = LoadFansWindowState.LoadingCanceled;
-                this.window.Close();
+
+                if (this.IsClosing)
+                {
+                    this.window.Close();
+                }
             }
             else
             {

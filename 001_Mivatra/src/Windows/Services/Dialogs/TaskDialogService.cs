@@ -519,7 +519,7 @@ namespace Mivatra.Windows.Services.Dialogs
 
             // Starts from the common default button's native id. If a custom button matches
             // DefaultCommandLink in the loop below, it overrides this value.
-            int defaultButtonValue = (int)options.DefaultButton.AsWindowsTaskDialogCommonButtons();
+            int defaultButtonValue = WindowsTaskDialogExtensions.NativeButtonIds.TryGetValue(options.DefaultButton.AsWindowsTaskDialogCommonButtons(), out int defaultButtonId) ? defaultButtonId : 0;
             var customButtonMappings = new Dictionary<int, TaskDialogCustomButton>();
             var winTaskDlgButtons = new List<WindowsTaskDialog.TaskDialogButton>();
 
@@ -589,9 +589,9 @@ namespace Mivatra.Windows.Services.Dialogs
             {
                 winTdResult = new TaskDialogResult(customButtonMappings[mappedResult]);
             }
-            else if (Enum.IsDefined(typeof(WindowsTaskDialog.TaskDialogCommonButtons), mappedResult))
+            else if (WindowsTaskDialogExtensions.NativeButtonIds.Values.Contains(mappedResult))
             {
-                WindowsTaskDialog.TaskDialogCommonButtons commonValue = (WindowsTaskDialog.TaskDialogCommonButtons)Enum.ToObject(typeof(WindowsTaskDialog.TaskDialogCommonButtons), mappedResult);
+                WindowsTaskDialog.TaskDialogCommonButtons commonValue = WindowsTaskDialogExtensions.NativeButtonIds.First(x => x.Value == mappedResult).Key;
 
                 // A cancel on a Yes/No-only dialog (for example Escape or the close box) comes
                 // back as Cancel. Here it is reported as No, so callers see only the buttons they

@@ -13,6 +13,20 @@ namespace Mivatra.Windows.Services.Dialogs
     internal static class WindowsTaskDialogExtensions
     {
         /// <summary>
+        /// The native ids (IDOK, IDCANCEL, IDRETRY, IDYES, IDNO, IDCLOSE) by which the dialog names
+        /// a common button, both as its result and as its default button.
+        /// </summary>
+        public static readonly IReadOnlyDictionary<WindowsTaskDialog.TaskDialogCommonButtons, int> NativeButtonIds = new Dictionary<WindowsTaskDialog.TaskDialogCommonButtons, int>
+        {
+            [WindowsTaskDialog.TaskDialogCommonButtons.OK] = 1,
+            [WindowsTaskDialog.TaskDialogCommonButtons.Cancel] = 2,
+            [WindowsTaskDialog.TaskDialogCommonButtons.Retry] = 4,
+            [WindowsTaskDialog.TaskDialogCommonButtons.Yes] = 6,
+            [WindowsTaskDialog.TaskDialogCommonButtons.No] = 7,
+            [WindowsTaskDialog.TaskDialogCommonButtons.Close] = 8,
+        };
+
+        /// <summary>
         /// Converts a single native common button back to the service enum. It must receive exactly
         /// one flag, not a combination. A combined value such as Yes | No matches no case and
         /// throws.
@@ -42,8 +56,7 @@ namespace Mivatra.Windows.Services.Dialogs
 
         /// <summary>
         /// Converts one service button to its native flag. The set overload below ORs these results
-        /// together, and Show also uses this to turn DefaultButton into the numeric default button
-        /// id.
+        /// together, and Show also uses this to look up DefaultButton's native id.
         /// </summary>
         public static WindowsTaskDialog.TaskDialogCommonButtons AsWindowsTaskDialogCommonButtons(this TaskDialogCommonButton value)
         {

@@ -14,7 +14,7 @@ namespace Mivatra.Windows.Services.Dialogs.Forms
         /// </summary>
         public CommonDialogResult Show(IntPtr ownerWindowHandle, string title, string filter, ref string fileName)
         {
-            var dialog = new WinForms.OpenFileDialog
+            using var dialog = new WinForms.OpenFileDialog
             {
                 Title = title,
                 Filter = filter
