@@ -108,6 +108,8 @@ namespace VelraLia
             {
                 return ReadFanData.ReadfanxRevitFanProjectData(sFanxFilePath, objFanProject);
             });
+            // A window closed during the read has released its handlers, and asks Revit nothing.
+            if (mExternalMethodWpfArg == null) return;
             // The whole list is checked against the family symbols in the open model. Raise is not
             // followed by a wait here.
             mExternalMethodWpfArg.selectedfans = objFanProject.FanItemList;
@@ -331,8 +333,10 @@ namespace VelraLia
         private async void btnLoad_Click(object sender, RoutedEventArgs e)
         {
             if (bLoadTypeAll) return;
-            // A load is refused while Load All runs or any entry is still in dicRunningTasks. Only
-            // one fan loads at a time, and the dictionary is always empty when the Add below runs.
+            // A load is refused while Load All runs, while a refresh holds the header buttons
+            // disabled, or while any entry is still in dicRunningTasks. Only one fan loads at a
+            // time, and the dictionary is always empty when the Add below runs.
+            if (!RefreshButton.IsEnabled) return;
             if (dicRunningTasks != null && dicRunningTasks.Count > 0) return;
 
             // Cast the sender back to the Button
@@ -415,8 +419,8 @@ namespace VelraLia
                             // load. btnCancel_Click removes the entry, so the check below returns
                             // before any request reaches Revit.
                             await Task.Delay(1000);
-                            // If the Operation is Cancelled Skip
-                            if (!dicRunningTasks.ContainsKey(selectedCellFanData.FanItemNo)
+                            // If the Operation is Cancelled, or the window closed meanwhile, Skip
+                            if (mExternalMethodWpfArg == null || !dicRunningTasks.ContainsKey(selectedCellFanData.FanItemNo)
                                 || (dicRunningTasks.ContainsKey(selectedCellFanData.FanItemNo) && dicRunningTasks[selectedCellFanData.FanItemNo].Token.IsCancellationRequested)) return;
                             // The previous response is reset before a new request is made and
                             // raised, so the wait below belongs to this request.
@@ -518,14 +522,16 @@ namespace VelraLia
         private async void HeaderButton_Click(object sender, RoutedEventArgs e)
         {
             bLoadTypeAll = true;
-            // Each loadable row gets an entry in dicRunningTasks and shows Cancel in place of
-            // Load. An entry's presence is what marks a fan as still to be loaded; ContainsKey
-            // keeps fans with a repeated FanItemNo to a single entry.
+            // Each loadable fan gets an entry in dicRunningTasks, also one whose row is not
+            // generated (out of view, with row virtualization), and each generated row shows
+            // Cancel in place of Load. An entry's presence is what marks a fan as still to be
+            // loaded; ContainsKey keeps fans with a repeated FanItemNo to a single entry.
             this.Dispatcher.Invoke(() =>
             {
                 DisableHeaderButtons();
                 foreach (var item in dataGridFanItems.Items)
                 {
+                    if (item is FanData fan && fan.ItemStatus > 0 && !dicRunningTasks.ContainsKey(fan.FanItemNo)) dicRunningTasks.Add(fan.FanItemNo, new CancellationTokenSource());
                     DataGridRow? row = dataGridFanItems.ItemContainerGenerator.ContainerFromItem(item) as DataGridRow;
                     if (row != null)
                     {
@@ -536,9 +542,6 @@ namespace VelraLia
                         FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
                         if (selectedCellFanData != null && selectedCellFanData.ItemStatus > 0)
                         {
-                            CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
-                            if (!dicRunningTasks.ContainsKey(selectedCellFanData.FanItemNo)) dicRunningTasks.Add(selectedCellFanData.FanItemNo, cancellationTokenSource);
-
                             // Swap the load button for the cancel button
                             if (btnLoad != null)
                             {
@@ -557,8 +560,9 @@ namespace VelraLia
 
             foreach (FanData item in dataGridFanItems.Items)
             {
-                // Check for Cancellation Besore executing Next Loop Step
-                if (dicRunningTasks.ContainsKey(item.FanItemNo))
+                // Check for Cancellation Besore executing Next Loop Step; a closed window loads no
+                // more fans.
+                if (mExternalMethodWpfArg != null && dicRunningTasks.ContainsKey(item.FanItemNo))
                 {
                     mExternalMethodWpfArg.selectedfans = objFanProject.FanItemList.Where(m => m.FanItemNo == item.FanItemNo).ToList();
                     // If the Operation is Cancelled Skip
@@ -788,11 +792,15 @@ namespace VelraLia
         private async void RefreshButton_Click(object sender, RoutedEventArgs e)
         {
             // The whole fan list is sent with CountEquipments. The grid is updated only after
-            // WaitForRevitResponse returns.
+            // WaitForRevitResponse returns; the header buttons stay disabled until then, so no
+            // second refresh overwrites this request.
+            DisableHeaderButtons();
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
             mExternalMethodWpfArg.selectedfans = objFanProject.FanItemList;
             if (cancellationTokenSource.IsCancellationRequested) return;
             await Task.Delay(1000);
+            // A window closed during the pause has released its handlers.
+            if (mExternalMethodWpfArg == null) return;
             mExternalMethodWpfArg.ResetRevitResponse();
             mExternalMethodWpfArg.RevitRequest.Make(RevitRequestId.CountEquipments);
             await Task.Run(() =>
@@ -802,6 +810,7 @@ namespace VelraLia
 
             });    
             DataGridRefreshAfterEquipmentCount(); // Fan items are counted everytime Refresh is called from the start (from Task.delay(1000)) even if not currently running
+            EnableHeaderButtons();
         }
 
         /// <summary>
