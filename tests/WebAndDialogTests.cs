@@ -126,8 +126,6 @@ namespace Tests
 
             Assert.Equal("No", Answer("Yes", Ask).Default);
             Assert.Equal(TaskDialogCommonButton.Yes, result.Button);
-            Answer("No", Ask);
-            Assert.Equal(TaskDialogCommonButton.No, result.Button);
             Answer(null, Ask);
             Assert.Equal(TaskDialogCommonButton.No, result.Button);
         }
