@@ -161,7 +161,7 @@ namespace VelraLia
         }
 
         /// <summary>
-        /// Save the details in the ConnectFans static class because after Add-In Window is closed, when opening the window again.
+        /// Save the details in the static RevitExternalApplication.objFanProjectData because after Add-In Window is closed, when opening the window again.
         /// The Add-In will not load from the start. Because default items will stay when Add-In is reloaded, that is why it is saved in the static class.
         /// </summary>
         private void TempSaveProjectAndFanDetails()
@@ -344,8 +344,8 @@ namespace VelraLia
             if (btnLoad == null) return;
             bLoadTypeAll = false;
             // Reset operation status flags
-            FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
-            DataGridRow currentRow = DataGridRow.GetRowContainingElement((FrameworkElement)btnLoad);
+            FanData selectedCellFanData = btnLoad?.DataContext as FanData;
+            DataGridRow currentRow = DataGridRow.GetRowContainingElement(btnLoad);
             int rowThisIndex = dataGridFanItems.ItemContainerGenerator.IndexFromContainer(currentRow);
 
             if (currentRow != null)
@@ -394,7 +394,7 @@ namespace VelraLia
                                         DataGridCellsPresenter presenter = FindVisualChild<DataGridCellsPresenter>(row);
                                         DataGridCell? targetCell = presenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                                         Button? btnLoad = FindTheButtonInCellByName(targetCell, "btnLoad");
-                                        FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
+                                        FanData selectedCellFanData = btnLoad?.DataContext as FanData;
                                         // Rows with ItemStatus 0 are skipped. The XAML trigger
                                         // keeps their load button disabled, and this code never
                                         // enables it.
@@ -475,7 +475,7 @@ namespace VelraLia
                     DataGridCell? targetCell = presenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                     Button? btnLoad = FindTheButtonInCellByName(targetCell, "btnLoad");
                     Button? btnCancel = FindTheButtonInCellByName(targetCell, "btnCancel");
-                    FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
+                    FanData selectedCellFanData = btnLoad?.DataContext as FanData;
                     if (selectedCellFanData != null && selectedCellFanData.ItemStatus > 0 && btnLoad != null)
                     {
                         // Only the fan just loaded swaps Cancel back to Load. The code after this
@@ -539,7 +539,7 @@ namespace VelraLia
                         DataGridCell? targetCell = presenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                         Button? btnLoad = FindTheButtonInCellByName(targetCell, "btnLoad");
                         Button? btnCancel = FindTheButtonInCellByName(targetCell, "btnCancel");
-                        FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
+                        FanData selectedCellFanData = btnLoad?.DataContext as FanData;
                         if (selectedCellFanData != null && selectedCellFanData.ItemStatus > 0)
                         {
                             // Swap the load button for the cancel button
@@ -610,7 +610,7 @@ namespace VelraLia
                         DataGridCell? targetCell = presenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                         Button? btnLoad = FindTheButtonInCellByName(targetCell, "btnLoad");
                         Button? btnCancel = FindTheButtonInCellByName(targetCell, "btnCancel");
-                        FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
+                        FanData selectedCellFanData = btnLoad?.DataContext as FanData;
                         if (selectedCellFanData != null && btnLoad != null && selectedCellFanData.ItemStatus > 0)
                         { 
                             // The fan just loaded gets its label back but stays disabled. Load
@@ -650,7 +650,7 @@ namespace VelraLia
                         DataGridCellsPresenter presenter = FindVisualChild<DataGridCellsPresenter>(row);
                         DataGridCell? targetCell = presenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                         Button? btnLoad = FindTheButtonInCellByName(targetCell, "btnLoad");
-                        FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
+                        FanData selectedCellFanData = btnLoad?.DataContext as FanData;
                         if (selectedCellFanData != null && selectedCellFanData.ItemStatus > 0 && btnLoad != null)
                         {
                             if (!bLoadTypeAll)
@@ -680,8 +680,8 @@ namespace VelraLia
         {
             Button btnCancel = sender as Button;
             if (btnCancel == null) return;
-            FanData selectedCellFanData = ((FrameworkElement)btnCancel)?.DataContext as FanData;
-            DataGridRow currentRow = DataGridRow.GetRowContainingElement((FrameworkElement)btnCancel);
+            FanData selectedCellFanData = btnCancel?.DataContext as FanData;
+            DataGridRow currentRow = DataGridRow.GetRowContainingElement(btnCancel);
             int rowCancelIndex = dataGridFanItems.ItemContainerGenerator.IndexFromContainer(currentRow);
             // Removing the entry is what both load loops check, so the fan is skipped as long as
             // its request has not been raised yet.
@@ -718,7 +718,7 @@ namespace VelraLia
                             DataGridCellsPresenter presenter = FindVisualChild<DataGridCellsPresenter>(row);
                             DataGridCell? targetCell = presenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                             Button? btnLoad = FindTheButtonInCellByName(targetCell, "btnLoad");
-                            FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
+                            FanData selectedCellFanData = btnLoad?.DataContext as FanData;
                             if (selectedCellFanData != null && selectedCellFanData.ItemStatus > 0)
                             {
                                 if (btnLoad != null)
@@ -831,7 +831,7 @@ namespace VelraLia
                         DataGridCellsPresenter presenter = FindVisualChild<DataGridCellsPresenter>(row);
                         DataGridCell? targetCell = presenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                         Button? btnLoad = FindTheButtonInCellByName(targetCell, "btnLoad");
-                        FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
+                        FanData selectedCellFanData = btnLoad?.DataContext as FanData;
                         if (selectedCellFanData != null && selectedCellFanData.ItemStatus > 0 && btnLoad != null)
                         {
                             btnLoad.IsEnabled = false;
@@ -896,7 +896,7 @@ namespace VelraLia
                         DataGridCellsPresenter presenter = FindVisualChild<DataGridCellsPresenter>(row);
                         DataGridCell? targetCell = presenter.ItemContainerGenerator.ContainerFromIndex(0) as DataGridCell;
                         Button? btnLoad = FindTheButtonInCellByName(targetCell, "btnLoad");
-                        FanData selectedCellFanData = ((FrameworkElement)btnLoad)?.DataContext as FanData;
+                        FanData selectedCellFanData = btnLoad?.DataContext as FanData;
                         if (selectedCellFanData != null && selectedCellFanData.ItemStatus > 0 && btnLoad != null)
                         {
                             btnLoad.IsEnabled = true;
@@ -942,7 +942,7 @@ namespace VelraLia
             }
             catch (Exception ex)
             {
-                TaskDialog.Show("Error", ex.Message.ToString());
+                TaskDialog.Show("Error", ex.Message);
                 Console.WriteLine("Error opening the URL: " + ex.Message);
             }
         }
@@ -1014,7 +1014,7 @@ namespace VelraLia
             var allTextBlocks = FindVisualAllChildren<TextBlock>(row);
             foreach (var textBlock in allTextBlocks)
             {
-                if (textBlock.Name.ToString() == textBlockName)
+                if (textBlock.Name == textBlockName)
                 {
                     currentEquipmentTextBlock = textBlock;
                     break;
@@ -1038,7 +1038,7 @@ namespace VelraLia
             var allButtons = FindVisualAllChildren<Button>(cell);
             foreach (var button in allButtons)
             {
-                if (button.Name.ToString() == buttonName)
+                if (button.Name == buttonName)
                 {
                     nameButton = button;
                     break;

@@ -19,8 +19,8 @@ namespace Mivatra.Revit.DB
             var externalDefinition = parameter.Definition as ExternalDefinition;
             if (externalDefinition != null && externalDefinition.HideWhenNoValue)
                 return parameter.ClearValue();
-            var internalDefinitionition = parameter.Definition as InternalDefinition;
-            if (internalDefinitionition != null)
+            var internalDefinition = parameter.Definition as InternalDefinition;
+            if (internalDefinition != null)
             {
                 // Built-in parameters that cannot be cleared throw here and fall through to zero.
                 try

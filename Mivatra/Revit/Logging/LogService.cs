@@ -1,4 +1,5 @@
 using Mivatra.Context;
+using Mivatra.Logging;
 using Mivatra.Logging.Serilog;
 using Serilog;
 using Serilog.Core;
@@ -49,7 +50,7 @@ namespace Mivatra.Revit.Logging
                 .WriteTo.Async(a =>
                 {
                     // Only errors reach the event log.
-                    a.EventLog("Mivatra Revit Add-In", outputTemplate: "{Message}{NewLine}{Exception}", eventIdProvider: null, restrictedToMinimumLevel: LogEventLevel.Error);
+                    a.EventLog(LoggingConstants.EventSourceName, outputTemplate: "{Message}{NewLine}{Exception}", eventIdProvider: null, restrictedToMinimumLevel: LogEventLevel.Error);
                     a.Sink(compositeSink, LogEventLevel.Verbose, compositeSinkLevelSwitch);
                 }, 10000, false)
                 .CreateLogger();

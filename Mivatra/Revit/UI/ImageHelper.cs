@@ -24,10 +24,10 @@ internal class ImageHelper
     private static ImageSource BaseImageSource(string embeddedPath, System.Func<Stream, ImageSource> imageFunc)
     {
         var executingAssembly = Assembly.GetExecutingAssembly();
-        string path2 = "Mivatra.Revit.Resources." + embeddedPath;
+        string resourceName = "Mivatra.Revit.Resources." + embeddedPath;
         // The decoder must read the stream before it is closed here, which the callback does
         // synchronously.
-        using (Stream stream = executingAssembly.GetManifestResourceStream(path2))
+        using (Stream stream = executingAssembly.GetManifestResourceStream(resourceName))
         {
             return imageFunc(stream);
         }

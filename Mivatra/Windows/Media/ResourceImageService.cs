@@ -118,8 +118,7 @@ namespace Mivatra.Windows.Media
             using (var stream = execAssembly.GetManifestResourceStream(path + embeddedPath))
             {
                 var src = new PngBitmapDecoder(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
-                var imgs = src.Frames[0];
-                return imgs;
+                return src.Frames[0];
             }
         }
 
